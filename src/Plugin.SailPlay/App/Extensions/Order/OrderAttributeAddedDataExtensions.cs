@@ -7,7 +7,6 @@ namespace Plugin.SailPlay.App.Extensions.Order.SailPlay
 
     using Newtonsoft.Json;
 
-    using Plugin.SailPlay.App.Enums;
     using Plugin.SailPlay.App.Models;
 
     using Polly;
@@ -15,7 +14,6 @@ namespace Plugin.SailPlay.App.Extensions.Order.SailPlay
     using Resto.Front.Api;
     using Resto.Front.Api.Data.Orders;
     using Resto.Front.Api.Exceptions;
-    using Resto.Front.Api.Extensions;
 
     public static class OrderAttributeAddedDataExtensions
     {

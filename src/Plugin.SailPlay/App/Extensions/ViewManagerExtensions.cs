@@ -5,6 +5,8 @@ namespace Plugin.SailPlay.App.Extensions
     using Plugin.SailPlay.App.Extensions.Order.SailPlay;
     using Plugin.SailPlay.App.Helpers;
 
+    using Polly;
+
     using Resto.Front.Api;
     using Resto.Front.Api.Data.Orders;
     using Resto.Front.Api.UI;

@@ -11,6 +11,7 @@ namespace SailPlay
     using System.Threading;
     using System.Web;
 
+    using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
 
     public class SailPlayServer : IDisposable
@@ -76,9 +77,9 @@ namespace SailPlay
                 if (string.IsNullOrEmpty(phone)) return Error("User phone is required");
 
                 if (!Vars.TryGetValue(phone, out var vars)) Vars[phone] = vars = new Dictionary<string, string>();
-                foreach (var item in JObject.Parse(fields["vars"]))
+                foreach (var item in JsonConvert.DeserializeObject<Dictionary<string, string>>(fields["vars"]))
                 {
-                    vars[item.Key] = (string)item.Value;
+                    vars[item.Key] = item.Value;
                     Console.WriteLine($"User {phone}: {item.Key} = {item.Value}");
                 }
 

@@ -112,5 +112,62 @@ namespace Plugin.SailPlay.Tests
             Assert.Equal("7900", viewManager.FromKeyboard("Phone", "7900"));
             Assert.Equal("79001234567", viewManager.FromKeyboard("Phone", "7900"));
         }
+
+        [Fact]
+        public void CalcStoresSailPlaysDiscountedPricesOnTheOrder()
+        {
+            order.Items.Add(new ProductItem("burger", 2, 300));
+
+            using (new SailPlayServer(5005, Token, 10))
+            {
+                new ConsoleViewManager().ShowRetryCalcIfError(operations, order);
+            }
+
+            var calc = order.GetMarketingActionCalcData();
+            Assert.Equal(CalcStatus.Ok, calc.Status);
+            Assert.Equal(270m, calc.Cart.Values.Single().Price);
+        }
+
+        [Theory]
+        [InlineData("n\n", 1)]
+        [InlineData("y\nn\n", 2)]
+        public void FailedCalcAsksTheUserToRetry(string answers, int asked)
+        {
+            order.Items.Add(new ProductItem("burger", 2, 300));
+            Console.SetIn(new StringReader(answers));
+            var output = new StringWriter();
+            Console.SetOut(output);
+
+            using (new SailPlayServer(5005, "other-token", 10))
+            {
+                new ConsoleViewManager().ShowRetryCalcIfError(operations, order);
+            }
+
+            Assert.Equal(asked, Regex.Matches(output.ToString(), "Share calculation error").Count);
+            Assert.Equal(CalcStatus.Error, order.GetMarketingActionCalcData().Status);
+        }
+
+        [Fact]
+        public void CheckinStartAndStopSetTheUsersVarInSailPlay()
+        {
+            using (var server = new SailPlayServer(5005, Token, 10))
+            {
+                PluginContext.UserClient.CheckinStart("79001234567");
+                var start = DateTimeOffset.ParseExact(server.Vars["79001234567"]["check-in start"], "O", CultureInfo.InvariantCulture);
+                Assert.True(DateTimeOffset.UtcNow - start < TimeSpan.FromMinutes(1));
+
+                PluginContext.UserClient.CheckinStop("79001234567");
+                Assert.Equal(string.Empty, server.Vars["79001234567"]["check-in start"]);
+            }
+        }
+
+        [Fact]
+        public void CheckinWithAnEmptyPhoneIsRefusedBySailPlay()
+        {
+            using (new SailPlayServer(5005, Token, 10))
+            {
+                Assert.Equal("User phone is required", Assert.Throws<InvalidOperationException>(() => PluginContext.UserClient.CheckinStart(string.Empty)).Message);
+            }
+        }
     }
 }

@@ -6,6 +6,7 @@ namespace Plugin.SailPlay.Tests
     using System.Linq;
     using System.Text.RegularExpressions;
     using System.Threading;
+    using System.Threading.Tasks;
 
     using Clients.SailPlay.Extensions;
     using Clients.SailPlay.Models;
@@ -54,19 +55,19 @@ namespace Plugin.SailPlay.Tests
             };
             order.Items.AddRange(new IOrderRootItem[]
             {
-                burger, new ServiceItem("delivery", 100), compound, new ProductItem(giftId.ToString(), 1, 0), new ProductItem("cola", 1, 90) { Deleted = true }
+                burger, new ServiceItem("delivery", 100), compound, new ProductItem(null, 1, 10), new ProductItem(giftId.ToString(), 1, 0), new ProductItem("cola", 1, 90) { Deleted = true }
             });
             order.TrySetExternalData("MtsCashbackGiftId", giftId);
 
             var cart = order.Items.GetCart(order);
 
-            Assert.Equal(new[] { "burger", "cheese", "delivery", "pizza-a", "olives", "pizza-b", "crust", giftId.ToString() }, cart.Values.Select(product => product.Sku));
-            Assert.Equal(new[] { false, true, false, false, true, false, true, false }, cart.Values.Select(product => product.IsModifer));
+            Assert.Equal(new[] { "burger", "cheese", "delivery", "pizza-a", "olives", "pizza-b", "crust", null, giftId.ToString() }, cart.Values.Select(product => product.Sku));
+            Assert.Equal(new[] { false, true, false, false, true, false, true, false, false }, cart.Values.Select(product => product.IsModifer));
             Assert.Equal(burger.Id.ToInt32(), cart[Math.Abs(burger.Id.ToInt32() + burger.Modifiers[0].Id.ToInt32())].ParentPositionNum);
             Assert.Equal(cart.Single(position => position.Value.Sku == "pizza-a").Key, cart.Values.Single(product => product.Sku == "olives").ParentPositionNum);
             Assert.Equal(Math.Abs(compound.Id.ToInt32()), cart.Values.Single(product => product.Sku == "crust").ParentPositionNum);
             Assert.Equal(1, cart.Values.Single(product => product.Sku == "delivery").Quantity);
-            Assert.Equal(new bool?[] { false, false, false, false, false, false, false, true }, cart.Values.Select(product => product.MtsCashback));
+            Assert.Equal(new bool?[] { false, false, false, false, false, false, false, false, true }, cart.Values.Select(product => product.MtsCashback));
         }
 
         [Fact]
@@ -101,6 +102,10 @@ namespace Plugin.SailPlay.Tests
             Assert.Equal(waiterId.ToString(), order.GetExternalData<string>("CashierId"));
             Assert.Equal(string.Empty, order.GetExternalData<string>("DeliveryType"));
             Assert.Equal("front", order.GetExternalData<string>("Platform"));
+
+            // an order the host no longer has: each attribute fails, is logged and left
+            var deleted = new Order();
+            Assert.True(Task.Run(() => Record.Exception(() => deleted.SetSailPlayAttributes(new PurchaseAttributes()))).Wait(30000));
         }
 
         [Fact]

@@ -45,7 +45,7 @@ namespace Plugin.SailPlay.App.Extensions.Order.SailPlay
             operationService = operationService ?? PluginContext.Operations;
             try
             {
-                var retryPolicy = Policy.Handle<Exception>().RetryForever();
+                var retryPolicy = Policy.Handle<Exception>().WaitAndRetry(5, item => TimeSpan.FromMilliseconds(500));
 
                 retryPolicy.Execute(() =>
                 {

@@ -40,7 +40,7 @@ namespace Plugin.SailPlay.App.Extensions.Order
                     operationService.TryEditCurrentOrder((arg) =>
                     {
                         order = order.GetCurrentVersion();
-                        externalData = arg.Item1.SetExternalData(key, data, arg.Item2);
+                        externalData = order.SetExternalData(key, data, arg.Item2);
                     });
                 }
                 catch (System.NotSupportedException ex)
